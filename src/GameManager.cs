@@ -234,6 +234,9 @@ public class GameManager : MonoBehaviour
             // ended.
             runTime = Mathf.Min(totalRunTime + 1, runTime += Time.deltaTime);
 
+            // The run ends once the track's run time is reached.
+            gameEnd = runTime >= totalRunTime;
+
         }
     }
     /******************************************************************************/
