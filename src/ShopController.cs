@@ -114,7 +114,7 @@ public class ShopController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        beatCoins.text = PlayerPrefs.GetInt("Total Notes").ToString();
+        beatCoins.text = totalCurrentCoins.ToString();
 
         SkinSelection();
 
