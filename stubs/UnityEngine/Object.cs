@@ -44,6 +44,7 @@ namespace UnityEngine
             GameObject copy = CopyTree(source, map);
             foreach (var pair in map)
                 if (pair.Value is Component c && !(c is Transform)) RemapFields(c, map);
+            copy.name = source.name + "(Clone)";
             copy.transform.localPosition = position;
             copy.transform.localRotation = rotation;
             Engine.AddRoot(copy.transform);

@@ -67,7 +67,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void ProcessLoads()
         {
-            while (loads.Count > 0 && loads.Peek().allowSceneActivation)
+            if (loads.Count > 0 && loads.Peek().allowSceneActivation)
             {
                 AsyncOperation operation = loads.Dequeue();
                 Engine.UnloadScene();
