@@ -137,13 +137,14 @@ namespace UnityEngine
         static void Triggers(List<Collider2D> colliders)
         {
             var now = new Dictionary<(int, int), (Collider2D, Collider2D)>();
+            Rigidbody2D[] bodies = colliders.ConvertAll(c => c.attachedRigidbody).ToArray();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
                     if (a.gameObject == b.gameObject) continue;
-                    Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    Rigidbody2D bodyA = bodies[i], bodyB = bodies[j];
                     if (bodyA == null && bodyB == null) continue;
                     if (bodyA != null && bodyA == bodyB) continue;
                     if (ignoredLayers.Contains(Key(a.gameObject.layer, b.gameObject.layer))) continue;
