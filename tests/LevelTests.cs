@@ -474,7 +474,8 @@ public class LevelTests
         Assert.True(gauge.splitPath && gauge.transform.parent == null && !gauge.GetComponent<Rigidbody2D>().isKinematic);
         Assert.InRange(gauge.transform.position.y - Runner.transform.position.y, 2.5f, 3.2f);
         To(game, zoneEnd + 1 + 9);
-        Assert.True(gauge.splitPath && gauge.transform.parent == null);
+        Assert.True(gauge.splitPath && gauge.transform.parent == null && game.Find<CameraController>().zoomOut);
+        Assert.Equal(Runner.transform.position.x, gauge.transform.position.x);
         To(game, zoneEnd + 1 + 25);
         Assert.True(!gauge.splitPath && !gauge.enabled && gauge.transform.parent == Runner.transform && gauge.GetComponent<Rigidbody2D>().isKinematic);
         Assert.Equal(-1, gauge.transform.localPosition.x, 2);
