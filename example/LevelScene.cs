@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+// The start's Build helpers go by Make here, as this class's own Build() hides that name.
 using Make = Build;
 
 public static class LevelScene
