@@ -1,5 +1,5 @@
 // Stands in for Unity's 2D physics: box and circle colliders turned with their objects, bodies that
-// fall and are pushed out of solid ground, trigger messages, Raycast and OverlapCircle.
+// fall and are pushed out of solid ground with friction, trigger messages, Raycast and OverlapCircle.
 using System;
 using System.Collections.Generic;
 
@@ -69,6 +69,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const float gravity = -9.81f;
+        const float friction = 0.4f;
 
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         static readonly HashSet<(int, int)> ignoredPairs = new HashSet<(int, int)>();
@@ -127,7 +128,14 @@ namespace UnityEngine
                             body.transform.position = body.transform.position + (Vector3)push;
                             Vector2 n = push / push.magnitude;
                             float into = Vector2.Dot(body.velocity, n);
-                            if (into < 0) body.velocity = body.velocity - n * into;
+                            if (into < 0)
+                            {
+                                // The body loses its speed into the ground, and friction (Unity's
+                                // default of 0.4) slows it along the ground in proportion.
+                                Vector2 along = body.velocity - n * into;
+                                float slide = along.magnitude, slowed = Math.Max(0, slide + friction * into);
+                                body.velocity = slide > 0 ? along * (slowed / slide) : along;
+                            }
                         }
                     }
             }
