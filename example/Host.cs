@@ -121,9 +121,9 @@ public class Host
             string name = go.name;
             foreach (Component c in go.GetComponents<Component>())
             {
-                if (c is Text text && text.enabled && text.color.a > 0)
+                if (c is Text text && text.enabled && Seen(text.color))
                     lines.Add("text " + name + ": " + text.text.Replace("\n", "\\n"));
-                else if (c is Image image && image.enabled && image.sprite != null && image.color.a > 0)
+                else if (c is Image image && image.enabled && image.sprite != null && Seen(image.color))
                     lines.Add("image " + name + ": " + image.sprite.name);
                 else if (c is Button button)
                     lines.Add("button " + name + ": " + OnOff(button.interactable));
@@ -131,7 +131,7 @@ public class Host
                     lines.Add("toggle " + name + ": " + OnOff(toggle.isOn) + " " + OnOff(toggle.interactable));
                 else if (c is Slider slider)
                     lines.Add("slider " + name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
-                else if (c is SpriteRenderer sr && camera != null && sr.sprite != null && sr.color.a > 0 && InView(camera, sr.transform.position))
+                else if (c is SpriteRenderer sr && camera != null && sr.sprite != null && Seen(sr.color) && InView(camera, sr.transform.position))
                     sprites.Add("sprite " + name + " " + sr.transform.position.x.ToString("0.00", CultureInfo.InvariantCulture)
                         + " " + sr.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture));
             }
@@ -139,6 +139,9 @@ public class Host
         lines.AddRange(sprites);
         return lines;
     }
+
+    // A colour more than 99% transparent is as good as clear to the eye.
+    static bool Seen(Color color) { return color.a >= 0.01f; }
 
     static string OnOff(bool value) { return value ? "on" : "off"; }
 
