@@ -14,6 +14,9 @@ public class LevelTests
     static PlayerController Runner { get { return UnityEngine.Object.FindObjectOfType<PlayerController>(); } }
     static float Marker { get { return Runner.hitMarker.transform.position.x; } }
 
+    // The hit marker's turn about z, in degrees.
+    static float Turn { get { Vector3 r = Runner.hitMarker.transform.rotation * Vector3.right; return (float)(Math.Atan2(r.y, r.x) * 180 / Math.PI); } }
+
     // The i-th object of that name in the scene, active or not.
     static GameObject Part(string name, int i = 0)
     {
@@ -292,9 +295,10 @@ public class LevelTests
         Assert.False(guide.activeSelf);
         To(game, X("Guide Trigger") + 1);
         Assert.True(guide.activeSelf && Gm.tutorialGuide && game.Shows("text Guide Text: Tap the beats as they reach your hit marker. Tap to go on."));
-        float runTime = Gm.runTime;
         game.Host.Wait(0.5f);
-        Assert.Equal(runTime, Gm.runTime);
+        float runTime = Gm.runTime, x = Runner.transform.position.x;
+        game.Host.Wait(0.5f);
+        Assert.Equal((runTime, x), (Gm.runTime, Runner.transform.position.x));
         game.Host.Tap();
         game.Host.Wait(0.5f);
         Assert.True(!guide.activeSelf && !Gm.tutorialGuide && Gm.runTime > runTime);
@@ -354,12 +358,12 @@ public class LevelTests
     {
         var game = new Game("Tutorial");
         To(game, 10);
-        float turn = Runner.hitMarker.transform.rotation.zAngle;
+        float turn = Turn;
         Key(game, KeyCode.X);
         Vector3 at = Runner.transform.position;
         Assert.Contains(Engine.SceneObjects(), go => go.name == "Spawned Beat(Clone)" && go.transform.position.x == at.x);
         game.Host.Wait(0.5f);
-        Assert.Equal(-51.67f, (Runner.hitMarker.transform.rotation.zAngle - turn + 540) % 360 - 180, 1);
+        Assert.Equal(-51.67f, (Turn - turn + 540) % 360 - 180, 1);
     }
 
     [Theory]

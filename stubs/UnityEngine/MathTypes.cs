@@ -119,16 +119,6 @@ namespace UnityEngine
             return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
         }
 
-        // The turn about z in degrees, as a 2D game reads it.
-        public float zAngle
-        {
-            get
-            {
-                Vector3 r = this * Vector3.right;
-                return (float)(Math.Atan2(r.y, r.x) * 180.0 / Math.PI);
-            }
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
