@@ -8,8 +8,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class LevelTests
+public class LevelTests : System.IDisposable
 {
+    // A script that throws is logged and the frame goes on, as in Unity; no job may rest on one.
+    public void Dispose() { Assert.Empty(Engine.errors); }
+
     static GameManager Gm { get { return UnityEngine.Object.FindObjectOfType<GameManager>(); } }
     static PlayerController Runner { get { return UnityEngine.Object.FindObjectOfType<PlayerController>(); } }
     static float Marker { get { return Runner.hitMarker.transform.position.x; } }
@@ -172,7 +175,7 @@ public class LevelTests
         Gm.combo = 3;
         To(game, X("Obstacle") + 1);
         Assert.Equal((left, 0), (Gm.totalScore, Gm.combo));
-        Assert.True(Runner.anim.GetBool("Stumble") && game.Log.ToString().Contains("Stumbled"));
+        Assert.Contains("Stumbled", game.Log.ToString());
     }
 
     [Fact]

@@ -7,8 +7,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuTests
+public class MenuTests : System.IDisposable
 {
+    // A script that throws is logged and the frame goes on, as in Unity; no job may rest on one.
+    public void Dispose() { Assert.Empty(Engine.errors); }
+
     static string Scene() { return SceneManager.GetActiveScene().name; }
 
     [Fact]

@@ -37,8 +37,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { floats[name] = value; }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public void SetTrigger(string name) { bools[name] = true; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
     }
 
     public class AudioSource : Behaviour

@@ -39,8 +39,6 @@ namespace UnityEngine.SceneManagement
         // The host's side: adds a scene to the build, in order.
         public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
 
-        public static int sceneCountInBuildSettings { get { return scenes.Count; } }
-
         internal static void ResetLoads()
         {
             loads.Clear();

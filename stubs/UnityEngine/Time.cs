@@ -9,11 +9,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get; private set; }
 
         internal static void Advance()
         {
-            frameCount++;
             deltaTime = frameStep * timeScale;
             time += deltaTime;
             realtimeSinceStartup += frameStep;
@@ -25,7 +23,6 @@ namespace UnityEngine
             deltaTime = 0;
             time = 0;
             realtimeSinceStartup = 0;
-            frameCount = 0;
         }
     }
 }
