@@ -24,18 +24,11 @@ public static class LevelScene
 
     static GameObject Prefab(string name) { return Engine.MakePrefab(Sprite(name, null, 0, 0)); }
 
-    static Sprite[] Sprites(params string[] names)
-    {
-        var sprites = new Sprite[names.Length];
-        for (int i = 0; i < names.Length; i++) sprites[i] = Make.Sprite(names[i]);
-        return sprites;
-    }
-
     static RectTransform Rect(string name, Transform parent, float x, float y, float width, float height, bool active = true)
     {
-        GameObject go = Make.Ui(name, parent, x, y, width, height);
-        go.SetActive(active);
-        return (RectTransform)go.transform;
+        RectTransform rect = Make.Rect(name, parent, x, y, width, height);
+        rect.gameObject.SetActive(active);
+        return rect;
     }
 
     // Solid ground with no body: the runner and the split gauge are pushed out of it.
@@ -115,7 +108,7 @@ public static class LevelScene
         GameObject manager = Make.Object("Game Manager");
         manager.AddComponent<AudioSource>();
         GameManager gm = manager.AddComponent<GameManager>();
-        gm.playerSprites = Sprites(skins);
+        gm.playerSprites = Make.Sprites(skins);
         gm.animatorControllers = new RuntimeAnimatorController[skins.Length];
         for (int i = 0; i < skins.Length; i++) gm.animatorControllers[i] = new RuntimeAnimatorController(skins[i]);
         Make.Set(gm, "musicTracks", new GameManager.MusicTracks { tutorial = Make.Clip("Tutorial"), summerHouse = Make.Clip("Summer House"),
@@ -200,8 +193,8 @@ public static class LevelScene
         Text countDown = Make.Text("Countdown", hud);
         countDown.gameObject.SetActive(false);
         Make.Set(gui, "countDown", countDown);
-        Make.Set(gui, "grades", Sprites("S", "A", "B", "C", "D"));
-        gui.scoreTypes = Sprites("Perfect", "Good", "Bad", "Miss");
+        Make.Set(gui, "grades", Make.Sprites("S", "A", "B", "C", "D"));
+        gui.scoreTypes = Make.Sprites("Perfect", "Good", "Bad", "Miss");
 
         RectTransform pause = Rect("Pause Overlay", hud, 0, 0, 1920, 0, false);
         Make.Set(gui, "pauseScreenOverlay", pause);

@@ -20,30 +20,18 @@ public static class MenuScenes
         Build.Set(script, "positiveButtonSound", clip);
     }
 
-    static RectTransform Rect(string name, Transform parent, float x = 0, float y = 0, float width = 100, float height = 100)
-    {
-        return (RectTransform)Build.Ui(name, parent, x, y, width, height).transform;
-    }
-
-    static Sprite[] Sprites(params string[] names)
-    {
-        var sprites = new Sprite[names.Length];
-        for (int i = 0; i < names.Length; i++) sprites[i] = Build.Sprite(names[i]);
-        return sprites;
-    }
-
     // A horizontal carousel whose drag events go to the ScrollSnap; its options lie spacing apart.
     static ScrollSnap Carousel(Transform canvas, string name, string[] options, float spacing)
     {
-        RectTransform view = Rect(name, canvas, 0, 0, 1920, 600);
+        RectTransform view = Build.Rect(name, canvas, 0, 0, 1920, 600);
         ScrollSnap snap = view.gameObject.AddComponent<ScrollSnap>();
-        RectTransform content = Rect("Content", view);
+        RectTransform content = Build.Rect("Content", view);
         var rects = new RectTransform[options.Length];
-        for (int i = 0; i < options.Length; i++) rects[i] = Rect(options[i], content, i * spacing);
+        for (int i = 0; i < options.Length; i++) rects[i] = Build.Rect(options[i], content, i * spacing);
         Build.Set(snap, "theScrollRect", view);
         Build.Set(snap, "scrollSensitivity", 1f);
         snap.scrollContent = content;
-        snap.snapPosition = Rect("Snap Position", view);
+        snap.snapPosition = Build.Rect("Snap Position", view);
         snap.options = rects;
         Build.On(view.gameObject, EventTriggerType.BeginDrag, snap.BeginDrag);
         Build.On(view.gameObject, EventTriggerType.Drag, snap.Drag);
@@ -100,7 +88,7 @@ public static class MenuScenes
         Build.Set(select, "scoreTypeImgs", new[] { Build.Image("Perfect", record, Build.Sprite("Perfect"), -150, -100),
             Build.Image("Good", record, Build.Sprite("Good"), -50, -100), Build.Image("Bad", record, Build.Sprite("Bad"), 50, -100),
             Build.Image("Miss", record, Build.Sprite("Miss"), 150, -100) });
-        Build.Set(select, "grades", Sprites(grades));
+        Build.Set(select, "grades", Build.Sprites(grades));
 
         Toggle difficulty = Build.Toggle("Difficulty", canvas, select.SetDifficulty, 600, -300);
         Build.Set(select, "difficulty", difficulty);
@@ -108,7 +96,7 @@ public static class MenuScenes
             Build.Image("Hard", difficulty.transform, Build.Sprite("Hard"), 50), Build.Image("Locked", difficulty.transform, Build.Sprite("Locked")) });
         Build.Set(select, "alphaZero", Build.Toggle("Alpha Zero", canvas, select.SetAlphaZero, 600, -400));
 
-        RectTransform topPanel = Rect("Top Panel", canvas, 0, 0, 1920, 100);
+        RectTransform topPanel = Build.Rect("Top Panel", canvas, 0, 0, 1920, 100);
         Build.Set(select, "topPanel", topPanel);
         Build.Button("Settings", topPanel, select.ShowSettings, 850);
         Build.Button("Shop", topPanel, select.LoadShop, 700);
@@ -118,12 +106,12 @@ public static class MenuScenes
         Build.Set(select, "playButtonRect", play.transform);
         Build.Set(select, "playButtonText", Build.Text("Play Text", play.transform, "PLAY!"));
 
-        RectTransform playOverlay = Rect("Play Overlay", canvas, 0, 0, 1920, 0);
+        RectTransform playOverlay = Build.Rect("Play Overlay", canvas, 0, 0, 1920, 0);
         playOverlay.gameObject.SetActive(false);
         Build.Set(select, "playScreenOverlay", playOverlay);
         Build.Button("Close Play", playOverlay, select.ClosePlay, 850, 450);
 
-        RectTransform settingsOverlay = Rect("Settings Overlay", canvas, 0, 0, 1920, 0);
+        RectTransform settingsOverlay = Build.Rect("Settings Overlay", canvas, 0, 0, 1920, 0);
         settingsOverlay.gameObject.SetActive(false);
         Build.Set(select, "settingsScreenOverlay", settingsOverlay);
         Build.Button("Close Settings", settingsOverlay, select.CloseSettings, 850, 450);
@@ -141,7 +129,7 @@ public static class MenuScenes
         Build.Set(shop, "previousButton", Build.Button("Previous", canvas, shop.Previous, -850));
         Build.Set(shop, "skinNameDisplay", Build.Text("Skin Name", canvas, "", 0, 300));
 
-        RectTransform topPanel = Rect("Top Panel", canvas, 0, 0, 1920, 100);
+        RectTransform topPanel = Build.Rect("Top Panel", canvas, 0, 0, 1920, 100);
         Build.Set(shop, "topPanel", topPanel);
         Build.Set(shop, "homeButton", Build.Button("Home", topPanel, shop.LoadLevelSelect, -850));
         Build.Set(shop, "beatCoins", Build.Text("Coins", topPanel, "", 600));
@@ -153,12 +141,12 @@ public static class MenuScenes
         Build.Set(shop, "buyButtonText", Build.Text("Price", buy.transform, "", 20));
         Build.Set(shop, "buyButtonIcon", Build.Image("Coin Icon", buy.transform, Build.Sprite("Coin"), -40));
 
-        RectTransform confirm = Rect("Confirm Window", canvas, 0, 0, 1920, 0);
+        RectTransform confirm = Build.Rect("Confirm Window", canvas, 0, 0, 1920, 0);
         Build.Set(shop, "confirmPurchaseWindow", confirm);
         Build.Button("Confirm", confirm, shop.ConfirmPurchase, -150, -100);
         Build.Button("Cancel", confirm, shop.CancelPurchase, 150, -100);
 
-        RectTransform settings = Rect("Settings Overlay", canvas, 0, 0, 1920, 0);
+        RectTransform settings = Build.Rect("Settings Overlay", canvas, 0, 0, 1920, 0);
         Settings overlay = settings.gameObject.AddComponent<Settings>();
         settings.gameObject.SetActive(false);
         Build.Set(shop, "settingsScreenOverlay", settings);
@@ -200,7 +188,7 @@ public static class MenuScenes
         Scenes.LoadingScreen();
         Transform canvas = Scenes.Canvas();
         OldShopController shop = Build.Object("Old Shop").AddComponent<OldShopController>();
-        RectTransform panel = Rect("Skin Panel", canvas, 0, 0, 1920, 600);
+        RectTransform panel = Build.Rect("Skin Panel", canvas, 0, 0, 1920, 600);
         ScrollRectSnap snap = panel.gameObject.AddComponent<ScrollRectSnap>();
         string[] skins = { "Alyse", "Alyse Alt Skin" };
         var buttons = new Button[skins.Length];
@@ -216,7 +204,7 @@ public static class MenuScenes
         shop.beatCoins = Build.Text("BeatCoins", canvas, "", 0, 450);
         Build.Button("Back", canvas, shop.BackToMainMenu, -850, 450);
         snap.panel = panel;
-        snap.snapPosition = Rect("Snap Position", canvas);
+        snap.snapPosition = Build.Rect("Snap Position", canvas);
         snap.entries = entries;
 
         // The panel follows the finger while dragged, as the ScrollRect it sits in moves it.
