@@ -75,6 +75,9 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignoredPairs = new HashSet<(int, int)>();
         static Dictionary<(int, int), (Collider2D, Collider2D)> touching = new Dictionary<(int, int), (Collider2D, Collider2D)>();
 
+        // The circle OverlapCircle measures with, kept out of the scene.
+        static CircleCollider2D probe;
+
         static (int, int) Key(int a, int b) { return a < b ? (a, b) : (b, a); }
 
         internal static void Reset()
@@ -290,9 +293,9 @@ namespace UnityEngine
         // A collider on the mask that overlaps the circle, or null.
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
         {
-            var probe = new GameObject("probe", new Type[0], false);
-            probe.transform.position = point;
-            CircleCollider2D circle = probe.AddComponent<CircleCollider2D>();
+            if (probe == null) probe = new GameObject("probe", new Type[0], false).AddComponent<CircleCollider2D>();
+            CircleCollider2D circle = probe;
+            circle.transform.position = point;
             circle.radius = radius;
             foreach (Collider2D c in Colliders())
                 if (OnMask(c, layerMask) && Overlap(circle, c, out Vector2 push)) return c;
