@@ -124,8 +124,10 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject go in Engine.SceneObjects())
-                foreach (Component c in go.components)
-                    if (c is T found && !c.destroyed) return found;
+            {
+                T found = go.GetComponent<T>();
+                if (found != null) return found;
+            }
             return null;
         }
     }

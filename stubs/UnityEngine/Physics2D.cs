@@ -110,6 +110,7 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             List<Collider2D> colliders = Colliders();
+            Rigidbody2D[] owners = colliders.ConvertAll(c => c.attachedRigidbody).ToArray();
             var bodies = new List<Rigidbody2D>();
             foreach (GameObject go in Engine.SceneObjects())
             {
@@ -121,12 +122,14 @@ namespace UnityEngine
                 body.velocity = body.velocity + new Vector2(0, gravity * body.gravityScale * dt);
                 body.transform.position = body.transform.position + (Vector3)(body.velocity * dt);
                 for (int pass = 0; pass < 2; pass++)
-                    foreach (Collider2D own in colliders)
+                    for (int i = 0; i < colliders.Count; i++)
                     {
-                        if (own.isTrigger || own.attachedRigidbody != body) continue;
-                        foreach (Collider2D ground in colliders)
+                        Collider2D own = colliders[i];
+                        if (own.isTrigger || owners[i] != body) continue;
+                        for (int j = 0; j < colliders.Count; j++)
                         {
-                            if (ground.isTrigger || ground.attachedRigidbody != null) continue;
+                            Collider2D ground = colliders[j];
+                            if (ground.isTrigger || owners[j] != null) continue;
                             if (!Overlap(own, ground, out Vector2 push) || push.magnitude < 1e-5f) continue;
                             body.transform.position = body.transform.position + (Vector3)push;
                             Vector2 n = push / push.magnitude;
@@ -142,13 +145,12 @@ namespace UnityEngine
                         }
                     }
             }
-            Triggers(colliders);
+            Triggers(colliders, owners);
         }
 
-        static void Triggers(List<Collider2D> colliders)
+        static void Triggers(List<Collider2D> colliders, Rigidbody2D[] bodies)
         {
             var now = new Dictionary<(int, int), (Collider2D, Collider2D)>();
-            Rigidbody2D[] bodies = colliders.ConvertAll(c => c.attachedRigidbody).ToArray();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
