@@ -342,8 +342,10 @@ public class GameManager : MonoBehaviour
         //Otherwise...
         else
         {
-            // Positions farther out than the Miss window only log here. No counter or combo is
-            // changed.
+            // Positions farther out than the Miss window score nothing and count as no hit: no
+            // points, and Miss so the beat is not hidden. No counter or combo is changed.
+            whichScore = ScoreType.Miss;
+            pointsGained = 0;
             Debug.Log("Weird Score @" + scorePosition);
         }
         // The multiplier is applied before the combo, so the total gain is base × multiplier ×

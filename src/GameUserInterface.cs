@@ -144,13 +144,14 @@ public class GameUserInterface : MonoBehaviour {
         //Update Values etc
         UpdateGUI();
 
-        // The pause button stays locked until gm.gameStart is set, which GameStart does.
+        // The pause button stays locked until gm.gameStart is set, which GameStart does. While the
+        // game is paused it is left as it is, so CountDown's lock holds until CountDown lifts it.
         if (!gm.gameStart)
         {
             //Pause Button Can't Be clicked during count down
             pauseButton.interactable = false;
         }
-        else
+        else if (!gm.gamePause)
         {
             //Pause Button Can be clicked after count down
             pauseButton.interactable = true;

@@ -271,6 +271,23 @@ public class LevelTests : System.IDisposable
     }
 
     [Fact]
+    public void PauseCannotBePressedDuringTheCountdownAndTheRunResumesAfterIt()
+    {
+        var game = new Game("Tutorial");
+        To(game, 12);
+        game.Host.Click("Pause");
+        game.Host.Click("Continue");
+        game.Host.Wait(0.6f);
+        Assert.True(game.Shows("text Countdown: 3!"));
+        game.Host.Click("Pause");
+        Assert.False(game.Shows("button Continue: on"));
+        game.Host.Wait(2);
+        float x = Runner.transform.position.x;
+        game.Host.Wait(1);
+        Assert.True(!Gm.gamePause && Gm.levelMusic.isPlaying && Runner.transform.position.x > x + 5);
+    }
+
+    [Fact]
     public void EndOfRunGradesSavesTheRecordAddsCoinsOnceAndShowsTrackCompleteThenTheEndScreen()
     {
         var game = new Game("Tutorial", ("Total Notes", 2));
@@ -379,7 +396,6 @@ public class LevelTests : System.IDisposable
     [InlineData(-1.75f, 2)]
     [InlineData(1.76f, 3)]
     [InlineData(-2f, 3)]
-    [InlineData(2.01f, -1)]
     public void ShortBeatWindowsAreEighthsOfTheBeatWidthAndTheBoundaryGoesToTheBetterScore(float offset, int expected)
     {
         var game = new Game("Tutorial");
@@ -389,8 +405,19 @@ public class LevelTests : System.IDisposable
         int[] counts = { Gm.perfectCount, Gm.goodCount, Gm.badCount, Gm.missCount };
         for (int i = 0; i < 4; i++) Assert.Equal(i == expected ? 1 : 0, counts[i]);
         int[] points = { 200, 100, 50, 0 };
-        if (expected < 0) Assert.True(game.Log.ToString().Contains("Weird Score") && Gm.combo == 2 && Gm.totalScore == 0);
-        else Assert.Equal(expected < 3 ? points[expected] * 3 : 0, Gm.totalScore);
+        Assert.Equal(expected < 3 ? points[expected] * 3 : 0, Gm.totalScore);
+    }
+
+    [Fact]
+    public void ATapOutsideEveryWindowScoresNothingAndLeavesTheBeatUnhidden()
+    {
+        var game = new Game("Tutorial");
+        TapAt(game, X("Tap Beat"));
+        TapAt(game, X("Tap Beat", 1) - 2.17f);
+        Assert.Contains("Weird Score", game.Log.ToString());
+        Assert.Equal((200, 1, 1, 0), (Gm.totalScore, Gm.combo, Gm.perfectCount, Gm.missCount));
+        Assert.True(Part("Tap Beat", 1).activeSelf);
+        Assert.Single(Engine.SceneObjects(), go => go.name == "Perfect Effect(Clone)");
     }
 
     [Theory]
