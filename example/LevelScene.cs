@@ -227,8 +227,9 @@ public static class LevelScene
         return hud;
     }
 
-    // The course: the runner starts at x 0 on upper ground (top 0) that ends on a platform, then
-    // drops to the lower ground (top -1.5) that runs past the end of the longest track.
+    // The course: the runner starts at x 0 on upper ground (top 0), then drops to the lower ground
+    // (top -1.5) that runs past the end of the longest track. A platform stands a little past the
+    // upper ground's end: a jump there lands on it, a fall passes through it once it is off.
     static void BuildCourse(PlayerController runner, Transform hud)
     {
         Solid("Ground", 121, -0.75f, 282, 1.5f, GroundLayer);
@@ -262,7 +263,7 @@ public static class LevelScene
         Train("Train", 200, 4.5f, 250, false);
         Train("Looping Train", 205, 6, 245, true);
 
-        GameObject platform = Solid("Platform", 267.5f, -0.25f, 15, 0.5f, GroundLayer);
+        GameObject platform = Solid("Platform", 272.5f, 0, 15, 1, GroundLayer);
         platform.AddComponent<PlatformBehaviour>();
 
         if (SceneManager.GetActiveScene().name == "Tutorial")
