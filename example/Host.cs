@@ -62,23 +62,51 @@ public class Host
         Frames(1, new[] { Finger(TouchPhase.Ended, end) });
     }
 
-    // The active object of that name that carries a T, or null.
+    // The active object of that name that carries a T and is not clipped, or null.
     public static T Find<T>(string name) where T : Component
     {
         foreach (GameObject go in Engine.SceneObjects())
-            if (go.name == name && go.GetComponent<T>() != null) return go.GetComponent<T>();
+            if (go.name == name && go.GetComponent<T>() != null && !Clipped(go)) return go.GetComponent<T>();
         return null;
+    }
+
+    // An element inside a rect of zero width or height is clipped by it, as a shut window clips
+    // what it holds: it can't be seen or reached.
+    static bool Clipped(GameObject go)
+    {
+        for (Transform t = go.transform.parent; t != null; t = t.parent)
+            if (t is RectTransform rect && (rect.sizeDelta.x == 0 || rect.sizeDelta.y == 0)) return true;
+        return false;
+    }
+
+    // Whether a tap on the element can reach it, else says why not: none of that name is there,
+    // or the loading screen's background, while it is up, lies over it and takes the tap.
+    bool Reaches(Component element, string name, string missing)
+    {
+        if (element == null) { output.WriteLine(missing + name + " here"); return false; }
+        Image cover = LoadingScreen.loadingScreen == null ? null : LoadingScreen.loadingScreen.loadingScreenBg;
+        if (cover == null || !cover.gameObject.activeInHierarchy) return true;
+        for (Transform t = element.transform; t != null; t = t.parent)
+            if (t == cover.transform) return true;
+        output.WriteLine("the loading screen covers " + name);
+        return false;
+    }
+
+    // Hands a pointer event to the element's handlers as the event system does: a script's
+    // exception is logged like the engine's others, and the run goes on.
+    static void Send(Action handler)
+    {
+        try { handler(); }
+        catch (Exception e) { Engine.Report(e); }
     }
 
     // A tap on a button or toggle; that frame also counts as a mouse press.
     public bool Click(string name)
     {
-        var data = new PointerEventData();
-        Button button = Find<Button>(name);
-        Toggle toggle = Find<Toggle>(name);
-        if (button != null) { data.position = button.transform.position; button.OnPointerClick(data); }
-        else if (toggle != null) { data.position = toggle.transform.position; toggle.OnPointerClick(data); }
-        else return false;
+        Selectable target = Find<Button>(name) ?? (Selectable)Find<Toggle>(name);
+        if (!Reaches(target, name, "no button or toggle ")) return false;
+        var data = new PointerEventData { position = target.transform.position };
+        Send(() => { if (target is Button button) button.OnPointerClick(data); else ((Toggle)target).OnPointerClick(data); });
         Frames(1, click: true);
         return true;
     }
@@ -86,9 +114,9 @@ public class Host
     public bool Pointer(string name, bool down)
     {
         EventTrigger trigger = Find<EventTrigger>(name);
-        if (trigger == null) return false;
+        if (!Reaches(trigger, name, "no pointer events on ")) return false;
         var data = new PointerEventData { position = trigger.transform.position };
-        if (down) trigger.OnPointerDown(data); else trigger.OnPointerUp(data);
+        Send(() => { if (down) trigger.OnPointerDown(data); else trigger.OnPointerUp(data); });
         Frames(1);
         return true;
     }
@@ -96,16 +124,17 @@ public class Host
     public bool Drag(string name, float dx, float dy)
     {
         EventTrigger trigger = Find<EventTrigger>(name);
-        if (trigger == null) return false;
+        if (!Reaches(trigger, name, "no drag events on ")) return false;
         Vector2 start = trigger.transform.position;
-        trigger.OnBeginDrag(new PointerEventData { position = start });
+        Send(() => trigger.OnBeginDrag(new PointerEventData { position = start }));
         const int moves = 5;
         for (int i = 1; i <= moves; i++)
         {
-            trigger.OnDrag(new PointerEventData { position = start + new Vector2(dx, dy) * i / moves });
+            Vector2 at = start + new Vector2(dx, dy) * i / moves;
+            Send(() => trigger.OnDrag(new PointerEventData { position = at }));
             Frames(1);
         }
-        trigger.OnEndDrag(new PointerEventData { position = start + new Vector2(dx, dy) });
+        Send(() => trigger.OnEndDrag(new PointerEventData { position = start + new Vector2(dx, dy) }));
         Frames(1);
         return true;
     }
@@ -118,6 +147,7 @@ public class Host
         var sprites = new List<string>();
         foreach (GameObject go in Engine.SceneObjects())
         {
+            if (Clipped(go)) continue;
             string name = go.name;
             foreach (Component c in go.GetComponents<Component>())
             {
@@ -133,11 +163,21 @@ public class Host
                     lines.Add("slider " + name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
                 else if (c is SpriteRenderer sr && camera != null && sr.sprite != null && Seen(sr.color) && InView(camera, sr.transform.position))
                     sprites.Add("sprite " + name + " " + sr.transform.position.x.ToString("0.00", CultureInfo.InvariantCulture)
-                        + " " + sr.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture));
+                        + " " + sr.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture) + Turned(sr.transform)
+                        + (sr.sprite.name != name.Replace("(Clone)", "") ? " showing " + sr.sprite.name : ""));
             }
         }
         lines.AddRange(sprites);
         return lines;
+    }
+
+    // " turned A" for an object turned about z, A in whole degrees from -179 to 180; else nothing.
+    static string Turned(Transform t)
+    {
+        Vector3 r = t.rotation * Vector3.right;
+        int a = (int)Math.Round(Math.Atan2(r.y, r.x) * 180 / Math.PI);
+        if (a == -180) a = 180;
+        return a == 0 ? "" : " turned " + a;
     }
 
     // A colour more than 99% transparent is as good as clear to the eye.
@@ -165,19 +205,18 @@ public class Host
                 else output.WriteLine("wait takes seconds: " + line);
                 return;
             case "click":
-                if (!Click(rest)) output.WriteLine("no button or toggle " + rest + " here");
+                Click(rest);
                 return;
             case "press":
             case "release":
-                if (!Pointer(rest, words[0] == "press")) output.WriteLine("no pointer events on " + rest + " here");
+                Pointer(rest, words[0] == "press");
                 return;
             case "drag":
                 if (words.Length >= 4
                     && float.TryParse(words[words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
                     && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy))
                 {
-                    string name = string.Join(" ", words, 1, words.Length - 3);
-                    if (!Drag(name, dx, dy)) output.WriteLine("no drag events on " + name + " here");
+                    Drag(string.Join(" ", words, 1, words.Length - 3), dx, dy);
                 }
                 else output.WriteLine("drag takes NAME DX DY: " + line);
                 return;

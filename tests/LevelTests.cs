@@ -366,11 +366,18 @@ public class LevelTests : System.IDisposable
         To(game, X("Train Point") + 10);
         Assert.InRange(train.position.x, X("Train Point"), X("Train Point") + 0.3f);
 
+        // A jump at the upper ground's end lands on the platform; without one the runner falls
+        // below it and runs on through it.
         BoxCollider2D platform = Part("Platform").GetComponent<BoxCollider2D>();
-        To(game, platform.transform.position.x);
-        Assert.True(platform.enabled && Runner.transform.position.y > platform.transform.position.y + 1);
-        To(game, platform.transform.position.x + platform.size.x);
-        Assert.True(!platform.enabled && Runner.transform.position.y < platform.transform.position.y);
+        float y = platform.transform.position.y, end = X("Platform") + platform.size.x / 2;
+        To(game, X("Ground") + Part("Ground").GetComponent<BoxCollider2D>().size.x / 2);
+        Key(game, KeyCode.Space);
+        To(game, X("Platform"));
+        Assert.True(platform.enabled && Runner.transform.position.y > y + 1);
+        game = new Game("Tutorial");
+        platform = Part("Platform").GetComponent<BoxCollider2D>();
+        To(game, end + 1);
+        Assert.True(!platform.enabled && Runner.transform.position.y < y && Runner.transform.position.x > end - 1);
     }
 
     [Fact]

@@ -41,16 +41,12 @@ public class MenuTests : System.IDisposable
         LoadingScreen loading = LoadingScreen.loadingScreen;
         Text text = Game.Field<Text>(loading, "loadingText");
         game.Host.Click("Play");
-        AsyncOperation first = Game.Field<AsyncOperation>(loading, "asyncOperation");
         var shown = new HashSet<string>();
         for (int i = 0; i < 60; i++) { game.Host.Frames(1); shown.Add(text.text); }
         Assert.Equal(Color.black, loading.loadingScreenBg.color);
         Assert.Superset(new HashSet<string> { "Loading", "Loading.", "Loading..", "Loading..." }, shown);
 
-        AsyncOperation second = SceneManager.LoadSceneAsync("Level Select");
-        loading.StartLoading(second);
-        Assert.Same(first, Game.Field<AsyncOperation>(loading, "asyncOperation"));
-        Assert.True(second.allowSceneActivation);
+        game.Host.Click("Credits");
         game.Host.Wait(1.3f);
         Assert.Equal("Main Menu", Scene());
         game.Host.Wait(0.3f);
@@ -60,6 +56,7 @@ public class MenuTests : System.IDisposable
         game.Host.Wait(2);
         Assert.False(loading.loadingScreenBg.gameObject.activeSelf);
         Assert.Equal(0, loading.loadingScreenBg.color.a);
+        Assert.Equal("Level Select", Scene());
     }
 
     [Fact]
@@ -203,6 +200,8 @@ public class MenuTests : System.IDisposable
         RectTransform window = Game.Field<RectTransform>(shop, "confirmPurchaseWindow");
         game.Host.Click("Next");
         game.Host.Wait(1);
+        game.Host.Click("Confirm");
+        Assert.Equal((0, 120), (PlayerPrefs.GetInt("Alyse 2018"), PlayerPrefs.GetInt("Total Notes")));
         game.Host.Click("Buy");
         game.Host.Wait(1);
         Assert.Equal(1080, window.sizeDelta.y);

@@ -137,9 +137,15 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                errors.Add(e.InnerException);
-                Debug.Log(e.InnerException);
+                Report(e.InnerException);
             }
+        }
+
+        // Logs a script's exception as Unity does, and keeps it.
+        public static void Report(Exception e)
+        {
+            errors.Add(e);
+            Debug.Log(e);
         }
 
         internal static void QueueDestroy(Object o) { if (!toDestroy.Contains(o)) toDestroy.Add(o); }
@@ -184,7 +190,7 @@ namespace UnityEngine
         {
             bool more;
             try { more = co.routine.MoveNext(); }
-            catch (Exception e) { errors.Add(e); Debug.Log(e); return false; }
+            catch (Exception e) { Report(e); return false; }
             if (!more) return false;
             co.waitingFor = co.routine.Current;
             if (co.waitingFor is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
