@@ -16,7 +16,7 @@ namespace UnityEngine
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        // Exceptions thrown by scripts: logged, as Unity does, and kept here for the host.
+        // Exceptions thrown by scripts: logged, as Unity does, and kept here for the tests to check.
         public static readonly List<Exception> errors = new List<Exception>();
 
         // True while a scene is being built: its objects wake once it is whole.

@@ -7,8 +7,7 @@ namespace UnityEngine
         Began,
         Moved,
         Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
@@ -19,11 +18,9 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
-        Escape = 27,
         Space = 32,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+        A = 97,
+        X = 120
     }
 
     public static class Input
@@ -49,7 +46,6 @@ namespace UnityEngine
         // Unity simulates the mouse from touches, so a beginning touch is a press of button 0.
         public static bool GetMouseButtonDown(int button)
         {
-            if (button != 0) return false;
             if (frameClick) return true;
             foreach (Touch t in frameTouches)
                 if (t.phase == TouchPhase.Began) return true;

@@ -1,9 +1,7 @@
 // Stands in for Unity's UnityEngine.Object: names, the null test a destroyed object passes,
 // Instantiate, Destroy and FindObjectOfType over the scene the stand-in engine keeps.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -42,8 +40,6 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(source, map);
-            foreach (var pair in map)
-                if (pair.Value is Component c && !(c is Transform)) RemapFields(c, map);
             copy.name = source.name + "(Clone)";
             copy.transform.localPosition = position;
             copy.transform.localRotation = rotation;
@@ -73,36 +69,6 @@ namespace UnityEngine
             foreach (Transform child in source.transform.children)
                 CopyTree(child.gameObject, map).transform.SetParentRaw(go.transform);
             return go;
-        }
-
-        static void RemapFields(object target, Dictionary<Object, Object> map)
-        {
-            for (Type t = target.GetType(); t != null && t != typeof(Object); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(target, Remap(f.GetValue(target), map));
-        }
-
-        static object Remap(object value, Dictionary<Object, Object> map)
-        {
-            if (value is Object o) return map.TryGetValue(o, out Object m) ? m : o;
-            if (value is Array array && !array.GetType().GetElementType().IsPrimitive)
-            {
-                Array copy = (Array)array.Clone();
-                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
-                return copy;
-            }
-            if (value is IList list && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
-            {
-                IList copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in list) copy.Add(Remap(item, map));
-                return copy;
-            }
-            if (value != null && value.GetType().IsValueType && !value.GetType().IsPrimitive && !value.GetType().IsEnum && value.GetType().Namespace == null)
-            {
-                foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    f.SetValue(value, Remap(f.GetValue(value), map));
-            }
-            return value;
         }
 
         public static void Destroy(Object obj)

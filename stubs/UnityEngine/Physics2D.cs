@@ -13,12 +13,6 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
 
-        internal override void ResetCopy()
-        {
-            base.ResetCopy();
-            id = ++nextId;
-        }
-
         public Rigidbody2D attachedRigidbody
         {
             get
@@ -61,7 +55,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public Vector2 normal;
         public float distance;
     }
@@ -254,7 +247,7 @@ namespace UnityEngine
                 if (!OnMask(c, layerMask)) continue;
                 float t = c is BoxCollider2D box ? RayBox(origin, dir, box) : RayCircle(origin, dir, (CircleCollider2D)c);
                 if (t < 0 || t > distance || (best.collider != null && t >= best.distance)) continue;
-                best = new RaycastHit2D { collider = c, distance = t, point = origin + dir * t, normal = c.AxisY };
+                best = new RaycastHit2D { collider = c, distance = t, normal = c.AxisY };
             }
             return best;
         }
