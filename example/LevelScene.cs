@@ -1,7 +1,7 @@
 // The level scenes: one builder serves all nine, as their scene files hold them. The camera, the
 // game manager, the runner with its gauge, the HUD with its pause and end overlays, and a short
 // course met soon after the acceleration point: tap, hold and swipe beats, a note, an obstacle, a
-// slope, the split path, trains, a platform and, in the Tutorial only, a guide.
+// slope, two split paths, trains, a platform and, in the Tutorial only, a guide.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -238,7 +238,7 @@ public static class LevelScene
         Transform beats = Make.Object("Beats").transform;
         runner.manualBeats = beats.gameObject;
         for (int i = 0; i < 3; i++) Beat<Beats>("Tap Beat", beats, 15 + 8 * i, 1);
-        Hold(beats, 39, 1, 8);
+        Hold(beats, 39, 1, 8.75f);
         Swipe(beats, SwipeDirection.Right, 55);
         Swipe(beats, SwipeDirection.Left, 63);
         Swipe(beats, SwipeDirection.Down, 71);
@@ -252,13 +252,19 @@ public static class LevelScene
         Ramp("Slope Down", 115, 10 * rise, 10, -15);
         Hold(beats, 107, 1.7f, 6, rise);
 
-        // The split: the gauge drops onto its own path above the runner, meets its own beat, and
-        // rejoins a second after the no-fuse zone while its path still holds it.
+        // The split: the gauge drops onto its own path above the runner, meets its own hold and beat,
+        // and rejoins a second after the no-fuse zone while its path still holds it.
         Trigger("Split Trigger", null, 135, 3, 1, 10).AddComponent<SplitTrigger>();
         Solid("Alternate Path", 164, -0.5f, 62, 1, SlopeLayer).AddComponent<AlternatePath>();
         Solid("Gauge Path", 166, 2.2f, 58, 0.2f, GroundLayer);
         Trigger("No Fuse Zone", null, 151.5f, 4.5f, 23, 3, "NoFuseZone");
+        Hold(beats, 144, 3.5f, 4);
         Beat<Beats>("Gauge Beat", beats, 152, 3.5f);
+
+        // A second split under the trains, as a level holds more than one.
+        Trigger("Split Trigger", null, 205, 3, 1, 10).AddComponent<SplitTrigger>();
+        Solid("Gauge Path", 229, 2.2f, 42, 0.2f, GroundLayer);
+        Trigger("No Fuse Zone", null, 217.5f, 4.5f, 15, 3, "NoFuseZone");
 
         Train("Train", 200, 4.5f, 250, false);
         Train("Looping Train", 205, 6, 245, true);
