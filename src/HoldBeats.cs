@@ -84,19 +84,19 @@ public class HoldBeats : MonoBehaviour
     //Auto move the position for judging when player didnt mind
     void AutoIncreaseScoringPosition()
     {
-        // When the marker gets 0.5 past the checkpoint, the checkpoint moves on by scoreRate. If
-        // the new one still lies before the end, a miss is added, combo resets and the beat count
-        // grows. For example, a checkpoint at 10.85 advances to 11.85 once the marker reaches
-        // 11.35.
+        // When the marker gets 0.5 past the checkpoint, the checkpoint is missed: if it lies before
+        // the end, a miss is added, combo resets and the beat count grows. The checkpoint then
+        // moves on by scoreRate. For example, a checkpoint at 10.85 advances to 11.85 once the
+        // marker reaches 11.35.
         if (gm.thePlayer.hitMarker.transform.position.x >= nextScoringPosition + 0.5f && theCollider.enabled == true) 
         {
-            nextScoringPosition += scoreRate;
             if (nextScoringPosition < holdBeatEndPosition)
             {
                 gm.missCount += 1;
                 gm.combo = 0;
                 totalBeatCount++;
             }
+            nextScoringPosition += scoreRate;
         }
     }
 

@@ -109,8 +109,8 @@ public class LevelTests : GameTests
         Assert.True(hold.tapRegistered);
         Assert.Equal((4, 4, 1 + 2 + 3 + 4), (hold.totalBeatsScored, Gm.combo, Gm.totalScore / 50));
         To(game, hold.holdBeatEndPosition + 1);
-        // Each checkpoint passed 0.5 behind counts a miss when the next still lies before the end.
-        Assert.Equal((7, 3), (hold.totalBeatCount, Gm.missCount - misses));
+        // Each checkpoint passed 0.5 behind counts a miss, the last one before the end too.
+        Assert.Equal((8, 4), (hold.totalBeatCount, Gm.missCount - misses));
         Assert.Equal((ScoreType.Good, 1), (Gm.whichScore, Gm.goodCount));
         Assert.Null(Runner.holdBeat);
     }
