@@ -214,8 +214,10 @@ public class GaugeController : MonoBehaviour
                     splitPath = false;
                     transform.parent = player.transform;
                     // Going back to kinematic and reparenting makes the gauge follow the player
-                    // again instead of its own physics.
+                    // again instead of its own physics, with its collider back to its saved size.
                     rb.isKinematic = true;
+                    boxCollider.size = new Vector2(boxCollider.size.x, gaugeCOlliderSizeY);
+                    boxCollider.offset = new Vector2(boxCollider.offset.x, gaugeColliderOffsetY);
                 }
             }
             if (returned && rateBackToOriginalPos >= 1)
@@ -319,11 +321,10 @@ public class GaugeController : MonoBehaviour
         {
             holdBeat.tapRegistered = true;
             holdBeat.scored = true;
-            if(gm.whichScore != ScoreType.Miss)
-            {
-                player.secondaryBeatSound.Play();
-                SpawnBeatEffect();
-            }
+            // This tap is not scored, so whatever the last score was, the hold's sound starts and
+            // the hit particle marks the beat.
+            player.secondaryBeatSound.Play();
+            Instantiate(newBeatEffect, hitMarker.transform.position, Quaternion.identity);
         }
     }
 
@@ -490,9 +491,10 @@ public class GaugeController : MonoBehaviour
             rb.isKinematic = false;
             boxCollider.size = new Vector2(boxCollider.size.x, 2.279313f);
             boxCollider.offset = new Vector2(boxCollider.offset.x, -0.457649f);
-            // Resetting the ramp restarts the horizontal ease-in of AdjustGaugePosition. canFuse
-            // stays false until the zone is exited.
+            // Resetting the ramps restarts the horizontal ease-in of AdjustGaugePosition and the
+            // one-second ease back of GaugeReturn. canFuse stays false until the zone is exited.
             accelRateToPoint = 0;
+            rateBackToOriginalPos = 0;
             canFuse = false;
         }
     }

@@ -468,13 +468,10 @@ public class PlayerController : MonoBehaviour
                 holdBeat.tapRegistered = true;
                 holdBeat.scored = true;
 
-                // This checks whichScore from an earlier scoring call; nothing in this block
-                // scores, so the value may belong to a previous beat.
-                if (gm.whichScore != ScoreType.Miss)
-                {
-                    secondaryBeatSound.Play();
-                    SpawnBeatEffect();
-                }
+                // This tap is not scored, so whatever the last score was, the hold's sound starts
+                // and the hit particle marks the beat.
+                secondaryBeatSound.Play();
+                Instantiate(beatParticle, hitMarker.transform.position, Quaternion.identity);
             }
         }
     }

@@ -215,6 +215,10 @@ public class LevelTests : GameTests
         To(game, X("Split Trigger") + 1.5f);
         Assert.True(game.Find<CameraController>().zoomOut && gauge.enabled);
 
+        // A tap on its hold starts the hold's sound and marks the hit, though the last beat missed.
+        TapAt(game, X("Hold Beat", 2) + 0.1f);
+        Assert.True(game.Log.ToString().Contains("audio Second Beat Sound: Hold Beat Sound") && Shown(game, "sprite Beat Particle(Clone)") != null);
+
         TapAt(game, X("Gauge Beat"));
         Assert.Equal((ScoreType.Perfect, 1), (Gm.whichScore, Gm.perfectCount));
         Assert.False(Part("Gauge Beat").activeSelf);
@@ -511,6 +515,13 @@ public class LevelTests : GameTests
         To(game, zoneEnd + 1 + 25);
         Assert.True(!gauge.splitPath && !gauge.enabled && gauge.transform.parent == Runner.transform && gauge.GetComponent<Rigidbody2D>().isKinematic);
         Assert.Equal(-1, gauge.transform.localPosition.x, 2);
+        BoxCollider2D box = gauge.GetComponent<BoxCollider2D>();
+        Assert.Equal((1.2f, 0f), (box.size.y, box.offset.y));
+
+        // A second zone eases it back the same way: it is still split as its return begins.
+        To(game, X("No Fuse Zone", 1));
+        Until(game, () => !game.Find<CameraController>().zoomOut);
+        Assert.True(gauge.splitPath);
     }
 
     [Fact]
