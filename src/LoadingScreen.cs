@@ -86,6 +86,8 @@ public class LoadingScreen : MonoBehaviour
     {
         if(asyncOperation.isDone)
         {
+            // Removed first, so FadeOut is subscribed once however many frames the load stays done.
+            loadingScreenAnimations -= FadeOut;
             loadingScreenAnimations += FadeOut;
         }
         else
@@ -168,14 +170,15 @@ public class LoadingScreen : MonoBehaviour
     {
         loadingScreenBg.color = Color.Lerp(loadingScreenBg.color, Color.clear, 3 * Time.deltaTime);
         loadingText.color = Color.Lerp(loadingText.color, Color.clear, 3 * Time.deltaTime);
-        // The icon is lerped toward white here and set to clear only when the fade ends.
-        loadingIconImg.color = Color.Lerp(loadingIconImg.color, Color.white, 5 * Time.deltaTime);
+        loadingIconImg.color = Color.Lerp(loadingIconImg.color, Color.clear, 5 * Time.deltaTime);
         
         Debug.Log(loadingScreenBg.color.a);
 
         if (loadingScreenBg.color.a < 0.02f)
         {
             loadingScreenAnimations -= FadeOut;
+            // The icon stops spinning with the overlay hidden; the next load subscribes it again.
+            loadingScreenAnimations -= LoadingAnimation;
             loadingScreenBg.color = Color.clear;
             loadingText.color = Color.clear;
             loadingIconImg.color = Color.clear;

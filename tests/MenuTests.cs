@@ -50,9 +50,13 @@ public class MenuTests : GameTests
         Assert.Equal("Level Select", Scene());
         Assert.Same(loading, LoadingScreen.loadingScreen);
         Assert.Single(Engine.SceneObjects(), go => go.GetComponent<LoadingScreen>() != null);
-        game.Host.Wait(2);
+        game.Host.Wait(0.3f);
+        Assert.True(loading.loadingScreenBg.color.a > 0.3f);
+        game.Host.Wait(1.7f);
         Assert.False(loading.loadingScreenBg.gameObject.activeSelf);
         Assert.Equal(0, loading.loadingScreenBg.color.a);
+        // Its icon stands still once it is hidden.
+        Assert.Equal(Quaternion.identity, Game.Field<RectTransform>(loading, "loadingIcon").rotation);
         Assert.Equal("Level Select", Scene());
     }
 
