@@ -466,16 +466,16 @@ public class GameManager : MonoBehaviour
             Debug.Log("Score Position is" + scorePosition);
             Debug.Log("Next Scoring Position is " + nextScoringPosition);
             Debug.Log("Score is " + totalScore);
-        }
 
-        //Call scoring effects
-        theGUI.scoreLerpTime.currentLerpTime = MathFunctions.ResetLerpTime(theGUI.scoreLerpTime.currentLerpTime);
+            //Call scoring effects
+            theGUI.scoreLerpTime.currentLerpTime = MathFunctions.ResetLerpTime(theGUI.scoreLerpTime.currentLerpTime);
 
-        //if combo is multiple of 25 and greater than 0...
-        if (combo % 25 == 0 && combo != 0)
-        {
-            //Display milestone combo
-            theGUI.StartMilestoneEffect(combo);
+            //if combo is multiple of 25 and greater than 0...
+            if (combo % 25 == 0 && combo != 0)
+            {
+                //Display milestone combo
+                theGUI.StartMilestoneEffect(combo);
+            }
         }
 
         return totalScore;

@@ -197,7 +197,11 @@ public class GameUserInterface : MonoBehaviour {
             // it.
             UpdateScoreNumbers();
         }
-        scoreDisplay.text = currentScore.ToString("0000000000");
+        // Once the track is complete the score display keeps the track's name.
+        if (!displayedTrackComplete)
+        {
+            scoreDisplay.text = currentScore.ToString("0000000000");
+        }
 
         //Combo
         if (gm.combo != 0)
@@ -356,7 +360,8 @@ public class GameUserInterface : MonoBehaviour {
             desiredRotation = UnityEngine.Random.Range(-10, -15);
         }
 
-        //Begin Animations
+        //Begin Animations, removing a running ComboEffect first so only one runs
+        guiAnimations -= ComboEffect;
         guiAnimations += ComboEffect;
     }
 
@@ -434,7 +439,8 @@ public class GameUserInterface : MonoBehaviour {
         pauseScreenActive = false;
 
         // The same lerp is reused with pauseScreenActive false, so it collapses the overlay and
-        // then starts the countdown.
+        // then starts the countdown. A lerp still running is removed first, so one countdown starts.
+        guiAnimations -= LerpPauseScreen;
         guiAnimations += LerpPauseScreen;
     }
 
@@ -533,8 +539,9 @@ public class GameUserInterface : MonoBehaviour {
         //Make top panel visible
         if (blackScreenOverlay.color.a < 0.1f)
         {
-            // ShowTopPanel is added on every frame that alpha stays below 0.1, so several copies
-            // can run at once. Each copy removes only one of them when the panel arrives.
+            // ShowTopPanel is removed before it is added, so one copy runs however many frames
+            // alpha stays below 0.1.
+            guiAnimations -= ShowTopPanel;
             guiAnimations += ShowTopPanel;
             /*This fixes a bug where score/combo bounce effect doesnt work on the first bounce*/
             gm.allStartUIHidden = true;
