@@ -335,6 +335,8 @@ public class LevelSelect : MonoBehaviour
         levelMusic.PlayDelayed(0.5f);
 
         musicLerpTime.currentLerpTime = 0;
+        // Removed first, so a change made while the last fade runs leaves one fade running.
+        audioLerp -= LerpMusicAudio;
         audioLerp += LerpMusicAudio;
     }
 
