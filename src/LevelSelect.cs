@@ -372,11 +372,11 @@ public class LevelSelect : MonoBehaviour
 
     private void DisableButtonsAndToggles()
     {
-        int wut = (musicTracks.Length - 1);
+        int lastIndex = (musicTracks.Length - 1);
         previousButton.interactable = whichLevel == 0 ? false : true;
         // Next is disabled on the last option, Previous on the first, so the scroll content never
         // moves past either end.
-        nextButton.interactable = whichLevel == wut ? false : true;
+        nextButton.interactable = whichLevel == lastIndex ? false : true;
 
         difficulty.interactable = whichLevel == 0 ? false : true;
 
@@ -493,16 +493,16 @@ public class LevelSelect : MonoBehaviour
     {
         // One page is 1920 units wide; MoveTowards with step 1000 caps the jump at 1000 units, and
         // the scroll snap finishes the move once scrolling is false.
-        Vector2 vvv = new Vector2(theScrollRect.scrollContent.anchoredPosition.x - 1920f, theScrollRect.scrollContent.anchoredPosition.y);
-        theScrollRect.scrollContent.anchoredPosition = Vector2.MoveTowards(theScrollRect.scrollContent.anchoredPosition, vvv, 1000f);
+        Vector2 nextTarget = new Vector2(theScrollRect.scrollContent.anchoredPosition.x - 1920f, theScrollRect.scrollContent.anchoredPosition.y);
+        theScrollRect.scrollContent.anchoredPosition = Vector2.MoveTowards(theScrollRect.scrollContent.anchoredPosition, nextTarget, 1000f);
         theScrollRect.scrolling = false;
         buttonSound.PlayOneShot(positiveButtonSound);
     }
 
     public void Previous()
     {
-        Vector2 vvv = new Vector2(theScrollRect.scrollContent.anchoredPosition.x + 1920f, theScrollRect.scrollContent.anchoredPosition.y);
-        theScrollRect.scrollContent.anchoredPosition = Vector2.MoveTowards(theScrollRect.scrollContent.anchoredPosition, vvv, 1000f);
+        Vector2 previousTarget = new Vector2(theScrollRect.scrollContent.anchoredPosition.x + 1920f, theScrollRect.scrollContent.anchoredPosition.y);
+        theScrollRect.scrollContent.anchoredPosition = Vector2.MoveTowards(theScrollRect.scrollContent.anchoredPosition, previousTarget, 1000f);
         theScrollRect.scrolling = false;
         buttonSound.PlayOneShot(positiveButtonSound);
     }
