@@ -23,7 +23,7 @@ public class GaugeController : MonoBehaviour
 
     //gauge colider preset
     float gaugeColliderOffsetY;
-    float gaugeCOlliderSizeY;
+    float gaugeColliderSizeY;
     [SerializeField]
     //keeping track of combo count
     int combo;
@@ -111,7 +111,7 @@ public class GaugeController : MonoBehaviour
         // disables it again once the gauge has fused.
         gameObject.GetComponent<GaugeController>().enabled = false;
         gaugeColliderOffsetY = boxCollider.offset.y;
-        gaugeCOlliderSizeY = boxCollider.size.y;
+        gaugeColliderSizeY = boxCollider.size.y;
 
         theObstacle = FindObjectOfType<Obstacle>();
         // Only the one Obstacle that FindObjectOfType returns is ignored by the hit marker's
@@ -216,7 +216,7 @@ public class GaugeController : MonoBehaviour
                     // Going back to kinematic and reparenting makes the gauge follow the player
                     // again instead of its own physics, with its collider back to its saved size.
                     rb.isKinematic = true;
-                    boxCollider.size = new Vector2(boxCollider.size.x, gaugeCOlliderSizeY);
+                    boxCollider.size = new Vector2(boxCollider.size.x, gaugeColliderSizeY);
                     boxCollider.offset = new Vector2(boxCollider.offset.x, gaugeColliderOffsetY);
                 }
             }
@@ -374,47 +374,47 @@ public class GaugeController : MonoBehaviour
 
     SwipeDirection CheckSwipeDirection(Vector3 startPos, Vector3 endPos)
     {
-        SwipeDirection temp = SwipeDirection.None;
-        float swipeDelatX = endPos.x - startPos.x;
-        float swipeDelatY = endPos.y - startPos.y;
+        SwipeDirection dir = SwipeDirection.None;
+        float swipeDeltaX = endPos.x - startPos.x;
+        float swipeDeltaY = endPos.y - startPos.y;
         // Either axis passing the threshold counts, and the larger axis wins. For example, with a
         // 144 px threshold, a delta of (200, -50) gives Right and (100, 100) gives None. A delta
         // of (200, 200) also gives None, because neither axis is strictly larger.
-        if (Mathf.Abs(swipeDelatX) > swipeDistThreshold || Mathf.Abs(swipeDelatY) > swipeDistThreshold)
+        if (Mathf.Abs(swipeDeltaX) > swipeDistThreshold || Mathf.Abs(swipeDeltaY) > swipeDistThreshold)
         {
-            if (Mathf.Abs(swipeDelatX) > Mathf.Abs(swipeDelatY))
+            if (Mathf.Abs(swipeDeltaX) > Mathf.Abs(swipeDeltaY))
             {
-                if (swipeDelatX > 0)
+                if (swipeDeltaX > 0)
                 {
-                    temp = SwipeDirection.Right;
+                    dir = SwipeDirection.Right;
                     Debug.Log("Right Swipe");
                 }
                 else
                 {
-                    temp = SwipeDirection.Left;
+                    dir = SwipeDirection.Left;
                     Debug.Log("Left Swipe");
                 }
             }
-            else if (Mathf.Abs(swipeDelatY) > Mathf.Abs(swipeDelatX))
+            else if (Mathf.Abs(swipeDeltaY) > Mathf.Abs(swipeDeltaX))
             {
-                if (swipeDelatY > 0)
+                if (swipeDeltaY > 0)
                 {
-                    temp = SwipeDirection.Up;
+                    dir = SwipeDirection.Up;
                     Debug.Log("Up Swipe");
                 }
                 else
                 {
-                    temp = SwipeDirection.Down;
+                    dir = SwipeDirection.Down;
                     Debug.Log("Down Swipe");
                 }
             }
         }
         else
         {
-            temp = SwipeDirection.None;
+            dir = SwipeDirection.None;
         }
 
-        return temp;
+        return dir;
     }
 
 

@@ -516,15 +516,15 @@ public class PlayerController : MonoBehaviour
         //The following code was  downloaded from https://discussions.unity.com/t/swipe-detection/70698/4
 
         SwipeDirection dir = SwipeDirection.None;
-        float yPos = endPos.y - startPos.y;
-        float xPos = endPos.x - startPos.x;
+        float swipeDeltaY = endPos.y - startPos.y;
+        float swipeDeltaX = endPos.x - startPos.x;
         // Either axis passing the threshold counts. When both axes have equal length the direction
         // stays None.
-        if (Mathf.Abs(xPos) > swipeDistThreshold || Mathf.Abs(yPos) > swipeDistThreshold)
+        if (Mathf.Abs(swipeDeltaX) > swipeDistThreshold || Mathf.Abs(swipeDeltaY) > swipeDistThreshold)
         {
-            if (Mathf.Abs(xPos) > Mathf.Abs(yPos))
+            if (Mathf.Abs(swipeDeltaX) > Mathf.Abs(swipeDeltaY))
             {
-                if (xPos > 0)
+                if (swipeDeltaX > 0)
                 {
                     dir = SwipeDirection.Right;
                     Debug.Log("Right Swipe");
@@ -535,10 +535,10 @@ public class PlayerController : MonoBehaviour
                     Debug.Log("Left Swipe");
                 }
             }
-            else if (Mathf.Abs(yPos) > Mathf.Abs(xPos))
+            else if (Mathf.Abs(swipeDeltaY) > Mathf.Abs(swipeDeltaX))
             {
 
-                if (yPos > 0)
+                if (swipeDeltaY > 0)
                 {
                     dir = SwipeDirection.Up;
                     Debug.Log("Up Swipe");
