@@ -489,7 +489,7 @@ public class GameManager : MonoBehaviour
     public int ScoreForEndHold(HoldBeats theHoldBeat)
     {
         //store score ratio
-        float scoredRatio = (float)theHoldBeat.totalBeatsScored / (float)theHoldBeat.totalBeatCount;
+        float scoredRatio = (float)theHoldBeat.totalBeatsScored / theHoldBeat.totalBeatCount;
         Debug.Log("scoredRatio is" + scoredRatio);
 
         //If scored ratio equals 1...

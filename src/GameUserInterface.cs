@@ -244,11 +244,11 @@ public class GameUserInterface : MonoBehaviour {
         int totalNotes = maxHits + gm.missCount;
 
         //Percent conversions
-        float hitPercent = (float)maxHits / (float)totalNotes;
-        float perfectPercent = (float)gm.perfectCount / (float)totalNotes;
-        float goodPercent = (float)gm.goodCount / (float)totalNotes;
-        float badPercent = (float)gm.badCount / (float)totalNotes;
-        float missPercent = (float)gm.missCount / (float)totalNotes;
+        float hitPercent = (float)maxHits / totalNotes;
+        float perfectPercent = (float)gm.perfectCount / totalNotes;
+        float goodPercent = (float)gm.goodCount / totalNotes;
+        float badPercent = (float)gm.badCount / totalNotes;
+        float missPercent = (float)gm.missCount / totalNotes;
 
         Debug.Log(hitPercent);
 

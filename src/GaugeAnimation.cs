@@ -27,7 +27,6 @@ public class GaugeAnimation : MonoBehaviour {
 
     void Animations() {
 
-        int currentCombo = gm.combo;
-        anim.SetFloat("Combo", currentCombo);
+        anim.SetFloat("Combo", gm.combo);
     }
 }
