@@ -390,9 +390,8 @@ public class PlayerController : MonoBehaviour
         {
             if (swipeDir == SwipeDirection.Up || Input.GetKeyDown(KeyCode.Space))
             {
-                // Jump uses a fixed 25 and drops horizontal speed to 0 for this frame; jumpSpeed
-                // is not used here.
-                rb.velocity = new Vector2(0f, 25f);
+                // Jump drops horizontal speed to 0 for this frame.
+                rb.velocity = new Vector2(0f, jumpSpeed);
                 isJumping = true;
             }
         }
